@@ -1,6 +1,6 @@
 using System;
 
-using Interfaces;
+using CuentaCorriente_Initial;
 
 using log4net;
 

@@ -453,10 +453,9 @@ namespace Utilidades
         {
             Boolean es_primitivo = false;
             Int32 h = 1; // para el array_box
-            // sentido selects the column that is matched, and h the column that is printed. With
-            // sentido 0, a keyword such as "int32" matches and "  box [mscorlib]System.Int32" is
-            // written without a newline. With sentido 1, a type name such as "Int32" matches and
-            // the keyword is printed. Any sentido other than 0 or 1 makes the array index throw.
+            // The type name, such as "Int32", is matched in column 1, and h is the column that is
+            // printed. With sentido 0, "  box [mscorlib]System.Int32" is written without a newline.
+            // With sentido 1, the keyword is printed.
             if (sentido == 1)
                 h = 0; // para el array_box inverso
 
@@ -467,7 +466,7 @@ namespace Utilidades
             {
                 // The match ignores array and by-ref suffixes, so "Int32[]" matches the Int32 row
                 // too.
-                if (this.array_box[i, sentido].Equals(Formateador.SinCorchetes(tipo.Name)))
+                if (this.array_box[i, 1].Equals(Formateador.SinCorchetes(tipo.Name)))
                 {
                     if (sentido == 0)
                     {
