@@ -32,8 +32,8 @@ namespace Ejemplo
                 escritor.Write("// ");
                 escritor.PrintTypeInIL(tipo, typeof(Ejemplo).Assembly);
                 escritor.WriteLine();
-                escritor.BoxUnBox(0, tipo);
-                escritor.WriteLine();
+                if (Varios.escBoxeable(tipo) && escritor.BoxUnBox(0, tipo))
+                    escritor.WriteLine();
             }
         }
     }
