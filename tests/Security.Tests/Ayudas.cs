@@ -30,13 +30,11 @@ namespace Security.Tests
             {
                 WorkingDirectory = Path.Combine(Raiz, carpeta),
                 UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
+                RedirectStandardOutput = true
             };
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (Process proceso = Process.Start(info))
             {
-                proceso.StandardError.ReadToEndAsync();
                 string salida = proceso.StandardOutput.ReadToEnd();
                 Assert.True(proceso.WaitForExit(60000));
                 return Tuple.Create(proceso.ExitCode, salida);
