@@ -34,9 +34,9 @@ namespace Utilidades
 
         public Escritor()
         {
-            // Column 0 holds the IL keyword and column 1 the short System type name. BoxUnBox uses
-            // the column index as the lookup side and the other column as the output, so both
-            // columns must stay paired row by row.
+            // Column 0 holds the IL keyword and column 1 the short System type name. BoxUnBox finds
+            // a type by its name in column 1 and prints column 1 when it boxes and column 0 when it
+            // unboxes, so both columns must stay paired row by row.
             this.array_box = new String[,] 
             {
                 {"bool", "Boolean"},
