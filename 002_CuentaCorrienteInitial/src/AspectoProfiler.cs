@@ -11,9 +11,9 @@ namespace CuentaCorriente_Initial
             Medir(string miembro, object resultado, object[] args, object this_obj)
         {
             long fhInicio = DateTime.Now.Ticks;
-            // Looks the method up by name at run time; a misspelt name gives null and the call
-            // fails.
-            var response = this_obj.GetType().GetMethod(miembro).Invoke(this_obj, args);
+            // Looks the method up by name and arguments at run time, so an overloaded name runs the
+            // overload that fits; a misspelt name throws MissingMethodException.
+            var response = this_obj.GetType().InvokeMember(miembro, BindingFlags.InvokeMethod, null, this_obj, args);
             long fhFinal = DateTime.Now.Ticks;
             // Ticks are 100 ns each, so 12345 ticks divided by 10000 reports 1.2345 milliseconds.
             string msg =

@@ -1,12 +1,13 @@
 using System;
+using System.Reflection;
 
 namespace AspectoProfiler
 {
     public class AspectoProfiler
     {
         /// <summary>
-        /// GetMethod finds only public methods by name, so an overloaded name throws
-        /// AmbiguousMatchException and an unknown name throws on the null result. If the invoked
+        /// InvokeMember finds only public methods, by name and arguments, so an overloaded name
+        /// runs the overload that fits and an unknown name throws MissingMethodException. If the invoked
         /// method throws, the exception arrives wrapped in TargetInvocationException and nothing is
         /// printed. Ticks are 100 ns, so 25000 ticks prints 2.5 milliseconds.
         /// </summary>
@@ -19,7 +20,7 @@ namespace AspectoProfiler
 
             //Invoca la ejecución del método
             //En esta parte, se ejecutará el método original, buscado por su nombre en el objeto recibido
-            var resultado_invoke = this_obj.GetType().GetMethod(miembro).Invoke(this_obj, args);
+            var resultado_invoke = this_obj.GetType().InvokeMember(miembro, BindingFlags.InvokeMethod, null, this_obj, args);
 
             //Obtiene el momento en tiempo (objeto DateTime) del fin de la ejecución
             //En esta línea se obtendrá el momento de tiempo, y por lo tanto, la ejecución del método debe haber acabado ya

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 
 /// <summary>
 /// AspectoProfiler define el aspecto Profiler, 
@@ -23,10 +24,10 @@ public class AspectoProfiler
     {
         DateTime inicio = DateTime.Now;
         long t1 = inicio.Ticks;
-        // The method is looked up by name among public members, so an overloaded name throws
-        // AmbiguousMatchException. If the invoked method throws, the exception propagates wrapped
-        // in TargetInvocationException and no time is printed.
-        object ret = this_obj.GetType().GetMethod(miembro).Invoke(this_obj, args);
+        // The method is looked up by name and arguments among public members, so an overloaded
+        // name runs the overload that fits. If the invoked method throws, the exception propagates
+        // wrapped in TargetInvocationException and no time is printed.
+        object ret = this_obj.GetType().InvokeMember(miembro, BindingFlags.InvokeMethod, null, this_obj, args);
         long t2 = DateTime.Now.Ticks;
         
         // Save the current colour so only the measurement line is shown in green.

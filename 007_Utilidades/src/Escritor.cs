@@ -121,11 +121,11 @@ namespace Utilidades
         {
             if (this.escribe_en == donde_escribo.solo_consola
                 || this.escribe_en == donde_escribo.consola_fichero)
-                System.Console.Write((object)cadena);
+                System.Console.Write(BitConverter.ToString(cadena));
             if (this.escribe_en == donde_escribo.solo_fichero
                 || this.escribe_en == donde_escribo.consola_fichero)
             {
-                this.sw.Write((object)cadena);
+                this.sw.Write(BitConverter.ToString(cadena));
                 this.sw.Flush();
             }
         }
@@ -418,6 +418,14 @@ namespace Utilidades
                 this.Write("decimal ");
             else if (t.Name.Equals("UInt64"))
                 this.Write("uint64 ");
+            else if (t.Name.Equals("UInt32"))
+                this.Write("uint32 ");
+            else if (t.Name.Equals("UInt16"))
+                this.Write("uint16 ");
+            else if (t.Name.Equals("SByte"))
+                this.Write("int8 ");
+            else if (t.Name.Equals("UIntPtr"))
+                this.Write("native uint ");
             else if (t.Name.Equals("Int64[]"))
                 this.Write("int64[] ");
             else if (t.Name.Equals("Int16"))
@@ -522,11 +530,13 @@ namespace Utilidades
         // Aplica el UNBOXEO OBJECT
         public void UnBoxPrimitiveEnum(Type tipo)
         {
-            // No Decimal branch here, so unboxing a Decimal writes nothing.
             if (tipo.IsPrimitive)
                 this.WriteLine("unbox.any [mscorlib]" + tipo.ToString());
             if (tipo.IsEnum)
                 this.WriteLine("unbox.any [mscorlib]System.Int32");
+            // Decimal is not primitive, so it needs its own check to be unboxed.
+            if (tipo.ToString().Equals("System.Decimal"))
+                this.WriteLine("unbox.any [mscorlib]" + tipo.ToString());
         }
 
         #endregion

@@ -56,8 +56,9 @@ namespace Security.Tests
             string ms = Regex.Match(salida, "en (.+) milisegundos").Groups[1].Value;
             Assert.True(double.Parse(ms, CultureInfo.CurrentCulture) >= 1000, salida);
 
-            Assert.Throws<NullReferenceException>(() => Medir[version]("NoExiste", null, null, new Formateador()));
-            Assert.Throws<AmbiguousMatchException>(() => Medir[version]("Write", null, new object[] { "x" }, new Escritor()));
+            Assert.Throws<MissingMethodException>(() => Medir[version]("NoExiste", null, null, new Formateador()));
+            Assert.StartsWith("xEjecución de \"Write\"", Ayudas.Capturar(() =>
+                Medir[version]("Write", null, new object[] { "x" }, new Escritor())));
             salida = Ayudas.Capturar(() => Assert.Throws<TargetInvocationException>(() =>
                 Medir[version]("NoKeyWord", null, new object[] { null }, new Formateador())));
             Assert.Equal("", salida);

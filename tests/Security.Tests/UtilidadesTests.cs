@@ -26,8 +26,9 @@ namespace Security.Tests
                 Escritor escritor = new Escritor(Escritor.donde_escribo.consola_fichero, fichero);
                 escritor.Write("ldarg {0}", 1);
                 escritor.WriteLine(" // ñ");
+                escritor.WriteLine(new byte[] { 0xB7, 0x0A });
             });
-            Assert.Equal("ldarg 1 // ñ" + Environment.NewLine, salida);
+            Assert.Equal("ldarg 1 // ñ" + Environment.NewLine + "B7-0A" + Environment.NewLine, salida);
             byte[] bytes = File.ReadAllBytes(fichero);
             Assert.Equal(new byte[] { 0xFF, 0xFE }, new[] { bytes[0], bytes[1] });
             Assert.Equal(salida, File.ReadAllText(fichero));
@@ -51,6 +52,7 @@ namespace Security.Tests
 
         [Theory]
         [InlineData(typeof(int), "int32 ")]
+        [InlineData(typeof(uint), "uint32 ")]
         [InlineData(typeof(decimal), "valuetype [mscorlib]System.Decimal ")]
         [InlineData(typeof(Anidada), "class Security.Tests.UtilidadesTests/Anidada ")]
         [InlineData(typeof(Escritor.donde_escribo), "valuetype [Utilidades]Utilidades.Escritor/donde_escribo ")]
@@ -88,7 +90,7 @@ namespace Security.Tests
             string n = Environment.NewLine;
             Assert.Equal("box [mscorlib]System.Int32" + n, Escribir(e => e.BoxPrimitiveEnum(typeof(Escritor.donde_escribo))));
             Assert.Equal("box [mscorlib]System.Decimal" + n, Escribir(e => e.BoxPrimitiveEnum(typeof(decimal))));
-            Assert.Equal("", Escribir(e => e.UnBoxPrimitiveEnum(typeof(decimal))));
+            Assert.Equal("unbox.any [mscorlib]System.Decimal" + n, Escribir(e => e.UnBoxPrimitiveEnum(typeof(decimal))));
         }
 
         [Theory]

@@ -298,11 +298,10 @@ namespace Injection
                                 if ((rsi[i].typeOfMembers.CompareTo(TypeOfMembers.method.ToString()) == 0) ||
                                     (rsi[i].typeOfMembers.CompareTo(TypeOfMembers.constructor.ToString()) == 0))
                                 {
-                                    // The match is on the owner class name and on a substring test
-                                    // of the signature. Another method whose name contains this
-                                    // one can therefore match the same entry.
+                                    // The match is on the owner class name and on the method name
+                                    // as it stands in the signature, between the space and "(".
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." + methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         // The field name is built from classOwner plus the array
                                         // index, for example "__witness4" for entry 4. This must
@@ -426,8 +425,7 @@ namespace Injection
                     "\"//method/constructor");
 
                 //typeofmembers (2->method, 3->constructor)
-                if (methodBase.Name.Equals(".ctor")|methodBase.Name.Equals(".ctor")) {
-                    // Both tests compare with ".ctor", so a ".cctor" is reported as a method (2).
+                if (methodBase.Name.Equals(".ctor")|methodBase.Name.Equals(".cctor")) {
                     // Constructor means 3 and method means 2 in TypeOfMembers.
                     escribe.WriteLine(cadena + "_00326c:  ldc.i4.3   //interfaces.typeofmembers " +
                         "3-->constructor");
@@ -523,7 +521,7 @@ namespace Injection
                                     (rsi[i].typeOfMembers.CompareTo(TypeOfMembers.constructor.ToString()) == 0))
                                 {
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." + methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         // The witness is set to 1 just before the advice call and
                                         // set back to 0 just after it. Code reached from inside
@@ -617,7 +615,7 @@ namespace Injection
                                     (rsi[i].typeOfMembers.CompareTo(TypeOfMembers.constructor.ToString()) == 0))
                                 {
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." + methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         escribe.WriteLine(cadena + "_0054_03:   ldc.i4.0");
                                         escribe.WriteLine(cadena + "_0054_04: stsfld int32 " + rsi[i].classOwner + "::__witness" + i);
@@ -719,7 +717,7 @@ namespace Injection
                                 {
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." +
                                         methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         escribe.WriteLine(cadena + "_0037a4: ldsfld int32 " +
                                             rsi[i].classOwner + "::__witness" + i);
@@ -768,7 +766,7 @@ namespace Injection
                     "\"//method/constructor");
 
                 //typeofmembers (2->method, 3->constructor)
-                if (methodBase.Name.Equals(".ctor")|methodBase.Name.Equals(".ctor")) {
+                if (methodBase.Name.Equals(".ctor")|methodBase.Name.Equals(".cctor")) {
                     escribe.WriteLine(cadena + "_0046:  ldc.i4.3   //interfaces.typeofmembers " +
                         "3-->constructor");
                 }
@@ -858,7 +856,7 @@ namespace Injection
                                     (rsi[i].typeOfMembers.CompareTo(TypeOfMembers.constructor.ToString()) == 0))
                                 {
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." + methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         escribe.WriteLine(cadena + "_004f3: ldc.i4.1");
                                         escribe.WriteLine(cadena + "_004f4: stsfld int32 " + rsi[i].classOwner + "::__witness" + i);
@@ -950,7 +948,7 @@ namespace Injection
                                     (rsi[i].typeOfMembers.CompareTo(TypeOfMembers.constructor.ToString()) == 0))
                                 {
                                     if (rsi[i].classOwner.CompareTo(methodBase.DeclaringType.Namespace + "." + methodBase.DeclaringType.Name) == 0 &&
-                                        rsi[i].signature.Contains(methodBase.Name))
+                                        rsi[i].signature.Contains(" " + methodBase.Name + "("))
                                     {
                                         escribe.WriteLine(cadena + "_0054_0a2: ldc.i4.0");
                                         escribe.WriteLine(cadena + "_0054_0a3: stsfld int32 " + rsi[i].classOwner + "::__witness" + i);
@@ -1032,7 +1030,7 @@ namespace Injection
                         "\"//method/constructor");
 
                     //typeofmembers (2->method, 3->constructor)
-                    if (methodBase.Name.Equals(".ctor") | methodBase.Name.Equals(".ctor")) {
+                    if (methodBase.Name.Equals(".ctor") | methodBase.Name.Equals(".cctor")) {
                         escribe.WriteLine(cadena + "_011:  ldc.i4.3   //interfaces.typeofmembers " +
                             "3-->constructor");
                     }
@@ -1217,8 +1215,8 @@ namespace Injection
                         escribe.WriteLine(cadena + "_004e:  ldc.i4.0 //before");
                     }
                     else {
-                        // Every time other than before is reported as after (1), including around.
-                        escribe.WriteLine(cadena + "_004e:  ldc.i4.1 //after");
+                        // After is reported as 1 and around as 2, as on the write path.
+                        escribe.WriteLine(cadena + "_004e:  ldc.i4." + (time == Time.after ? "1 //after" : "2 //around"));
                     }
 
                 }
@@ -2069,9 +2067,7 @@ namespace Injection
                     "\"//method/constructor");
 
                 //typeofmembers (2->method, 3->constructor)
-                if (methodBase.Name.Equals(".ctor")) {
-                    // Only ".ctor" counts as a constructor (3); ".cctor" is passed as a method
-                    // (2).
+                if (methodBase.Name.Equals(".ctor") | methodBase.Name.Equals(".cctor")) {
                     escribe.WriteLine(cadena + "_0027:  ldc.i4.3   //interfaces.typeofmembers 3-->constructor");
                 }
                 else {
