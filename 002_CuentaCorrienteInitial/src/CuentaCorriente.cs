@@ -46,16 +46,16 @@ namespace CuentaCorriente_Initial
             // - Paramétros:
             args = new object[] {
                 1231.23m};
-            ReflectiveStaticInformation xxxbs = new ReflectiveStaticInformation();
-            xxxbs.joinPoint = "Reintegro";
-            AspectoLogger.LogAntes(xxxbs);
+            ReflectiveStaticInformation infoAntes = new ReflectiveStaticInformation();
+            infoAntes.joinPoint = "Reintegro";
+            AspectoLogger.LogAntes(infoAntes);
 
             // - Ejecución
             retirado = AspectoProfiler.Medir("Reintegro", null, args, cc);
 
-            ReflectiveStaticInformation xxxbs2 = new ReflectiveStaticInformation();
-            xxxbs2.joinPoint = xxxbs.joinPoint;
-            AspectoLogger.LogDespues(xxxbs2);
+            ReflectiveStaticInformation infoDespues = new ReflectiveStaticInformation();
+            infoDespues.joinPoint = infoAntes.joinPoint;
+            AspectoLogger.LogDespues(infoDespues);
             Console.WriteLine("Resultado: {0}.", retirado);
         }
     }

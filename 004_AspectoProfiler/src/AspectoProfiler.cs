@@ -31,7 +31,7 @@ namespace AspectoProfiler
             //Calcula el tiempo de ejecución restando el timestamp de inicio al de fin
             //La diferencia entre los dos se dividirá por 10,000 (cada tick son 100 nanosegundos, así se convierte de ticks a milisegundos)
             //Así, se obtendrá un double con decimales que será el tiempo de la ejecución en milisegundos
-            double tiempo_exec_ms = (fin_timestamp - inicio_timestamp) / 10000.0;
+            double tiempo_exec_ms = (fin_timestamp - inicio_timestamp) / (double)TimeSpan.TicksPerMillisecond;
             //Imprime el mensaje de respuesta
             Console.WriteLine("Ejecución de \"{0}\" en {1} milisegundos.", miembro, tiempo_exec_ms);
             // The invoked method's result is returned unchanged, so timing does not alter what

@@ -33,9 +33,9 @@ public class AspectoProfiler
         // Save the current colour so only the measurement line is shown in green.
         ConsoleColor oldColor = Console.ForegroundColor;
         Console.ForegroundColor = color;
-        // A tick is 100 nanoseconds, so dividing by 10000.0 gives milliseconds with a fraction,
-        // e.g. 25000 ticks prints 2.5.
-        Console.WriteLine("Ejecución de \"{0}\" en {1} milisegundos.", miembro, (t2-t1)/10000.0);
+        // A tick is 100 nanoseconds, so dividing by TicksPerMillisecond (10000) gives milliseconds
+        // with a fraction, e.g. 25000 ticks prints 2.5.
+        Console.WriteLine("Ejecución de \"{0}\" en {1} milisegundos.", miembro, (t2-t1)/(double)TimeSpan.TicksPerMillisecond);
         Console.ForegroundColor = oldColor;
         
         return ret;

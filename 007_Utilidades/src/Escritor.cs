@@ -89,7 +89,6 @@ namespace Utilidades
             };
             this.escribe_en = opcion;
 
-            FileInfo wer = new FileInfo(nombre_fichero);
             // The file is overwritten (append is false) and written as UTF-16 with a byte order
             // mark. The writer is never closed here, which is why each Write flushes.
             this.sw = new StreamWriter(nombre_fichero, false, System.Text.Encoding.Unicode);
@@ -466,8 +465,6 @@ namespace Utilidades
             // With sentido 1, the keyword is printed.
             if (sentido == 1)
                 h = 0; // para el array_box inverso
-
-            int idx_and = tipo.Name.IndexOf("&");
 
             // The loop stops at the first matching row, because es_primitivo becomes true.
             for (Int32 i = 0; ((i < this.array_box.GetLength(0)) && (es_primitivo == false)); i++)
