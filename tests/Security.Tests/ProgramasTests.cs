@@ -6,12 +6,12 @@ namespace Security.Tests
 {
     public class ProgramasTests
     {
-        static readonly string Dinamico = Path.Combine(Ayudas.Raiz, "001_CuentaCorriente", "bin", "test_CuentaCorriente_Dynamic.xml");
+        static readonly string Dinamico = Path.Combine(Ayudas.Raiz, "CuentaCorriente", "bin", "test_CuentaCorriente_Dynamic.xml");
 
         [Fact]
         public void CuentaCorriente_reintegra_tres_veces_y_no_deja_el_xml()
         {
-            var r = Ayudas.Ejecutar("001_CuentaCorriente/bin", "CuentaCorriente.exe");
+            var r = Ayudas.Ejecutar("CuentaCorriente/bin", "CuentaCorriente.exe");
             Assert.Equal(0, r.Item1);
             Assert.Equal(3, Regex.Matches(r.Item2, @"Resultado: 1231\.23\.").Count);
             Assert.False(File.Exists(Dinamico));
@@ -23,7 +23,7 @@ namespace Security.Tests
             File.WriteAllText(Dinamico, "<aspecto/>");
             try
             {
-                var r = Ayudas.Ejecutar("001_CuentaCorriente/bin", "CuentaCorriente.exe");
+                var r = Ayudas.Ejecutar("CuentaCorriente/bin", "CuentaCorriente.exe");
                 Assert.NotEqual(0, r.Item1);
                 Assert.Single(Regex.Matches(r.Item2, @"Resultado: 1231\.23\."));
             }
@@ -31,9 +31,9 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void CuentaCorrienteInitial_registra_mide_y_reintegra()
+        public void CuentaCorriente_Initial_registra_mide_y_reintegra()
         {
-            var r = Ayudas.Ejecutar("002_CuentaCorrienteInitial/bin", "CuentaCorrienteInitial.exe");
+            var r = Ayudas.Ejecutar("CuentaCorriente_Initial/bin", "CuentaCorriente_Initial.exe");
             Assert.Equal(0, r.Item1);
             Assert.Contains("Invocando al método \"Reintegro\".", r.Item2);
             Assert.Matches("Ejecución de \"Reintegro\" en [0-9.,]+ milisegundos\\.", r.Item2);
